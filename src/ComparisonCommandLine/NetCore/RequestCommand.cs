@@ -13,8 +13,9 @@ internal sealed class RequestCommand<TRequest, TResponse, TError> : System.Comma
 		IRequestHandler<TRequest, TResponse> requestHandler)
 		: base(name)
 	{
-		this.SetHandler(async (InvocationContext context, CancellationToken cancellationToken) =>
+		this.SetHandler(async (InvocationContext context) =>
 		{
+			var cancellationToken = context.GetCancellationToken();
 			try
 			{
 				var request = await requestIo.ReadRequest<TRequest>();

@@ -1,0 +1,3 @@
+namespace ZalriLio.Flyway.Dev.CommandLineCapability.Api;
+
+public sealed record LogMessage(LogMessageType Type, string Message, int? Percentage = null);
