@@ -18,6 +18,13 @@ internal static class CommandLineBuilderExtensions
 
 	public static CommandLineBuilder UseDebugCommandLinesFlag(this CommandLineBuilder builder)
 	{
+		var debugOption = new Option<bool>("--debug-command-lines", "Launch a debugger before the command runs");
+		builder.Command.AddGlobalOption(debugOption);
+		builder.AddMiddleware((InvocationContext context, Func<InvocationContext, Task> next) =>
+		{
+			if (context.ParseResult.GetValueForOption(debugOption)) System.Diagnostics.Debugger.Launch();
+			return next(context);
+		});
 		return builder;
 	}
 }
