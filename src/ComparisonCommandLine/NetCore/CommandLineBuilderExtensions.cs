@@ -20,7 +20,7 @@ internal static class CommandLineBuilderExtensions
 	{
 		var debugOption = new Option<bool>("--debug-command-lines", "Launch a debugger before the command runs");
 		builder.Command.AddGlobalOption(debugOption);
-		builder.AddMiddleware((InvocationContext context, Func<InvocationContext, Task> next) =>
+		builder.AddMiddleware((context, next) =>
 		{
 			if (context.ParseResult.GetValueForOption(debugOption)) System.Diagnostics.Debugger.Launch();
 			return next(context);

@@ -41,7 +41,7 @@ public sealed class CommandLineCapabilityApp
 	{
 		var container = _containerBuilder.Build();
 		var commands = container.Resolve<IEnumerable<Command>>();
-		var rootCommand = new RootCommand("");
+		var rootCommand = new RootCommand();
 		foreach (var command in commands)
 		{
 			rootCommand.Add(command);

@@ -4,7 +4,7 @@ using ZalriLio.Flyway.Dev.CommandLineCapability.Api;
 
 namespace ZalriLio.Flyway.ComparisonCommandLine;
 
-internal sealed class RequestCommand<TRequest, TResponse, TError> : System.CommandLine.Command
+internal sealed class RequestCommand<TRequest, TResponse, TError> : Command
 {
 	public RequestCommand(
 		string name,
