@@ -38,19 +38,16 @@ public sealed class RequestIo : IRequestIo
 
 	public async Task<TRequest> ReadRequest<TRequest>()
 	{
-		var str = await _reader.ReadToEndAsync();
-		return JsonSerializer.Deserialize<TRequest>(str, JsonOptions) ?? throw new JsonException("Null request");
+		return JsonSerializer.Deserialize<TRequest>(await _reader.ReadToEndAsync(), JsonOptions) ?? throw new JsonException("Null request");
 	}
 
 	public Task WriteResponse<TResult, TError>(ResultOrError<TResult, TError> response)
 	{
-		var str = JsonSerializer.Serialize(response, JsonOptions);
-		return _outWriter.WriteLineAsync(str);
+		return _outWriter.WriteLineAsync(JsonSerializer.Serialize(response, JsonOptions));
 	}
 
 	public Task WriteLog(LogMessage logMessage)
 	{
-		var str = JsonSerializer.Serialize(logMessage, JsonOptions);
-		return _logWriter.WriteLineAsync(str);
+		return _logWriter.WriteLineAsync(JsonSerializer.Serialize(logMessage, JsonOptions));
 	}
 }
